@@ -1,0 +1,16 @@
+using System;
+
+namespace CrdParserPlugin.Model
+{
+    /// <summary>
+    /// Marker attribute without data; only its presence on a member counts.
+    /// </summary>
+    public class OptionalColumnAttribute : Attribute
+    {
+
+        public OptionalColumnAttribute()
+        {
+            
+        }
+    }
+}
