@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CisacLib.AdditionalHandlers;
 using CisacLib.EDI;
 using CisacLib.EDI.JSON;
 using CisacLib.EDI.Validation;

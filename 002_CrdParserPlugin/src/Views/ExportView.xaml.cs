@@ -1,9 +1,8 @@
 using CisacLib.EDI;
 using CisacLib.EDI.Records;
-using CisacWPFComponents.Tools;
 using CrdParserPlugin.Functions.ALV;
-using IxraRiaFunctions.CSV;
-using IxraRiaFunctions.Logging;
+using DevFsFunctions.CSV;
+using DevFsFunctions.Logging;
 using Microsoft.Win32;
 using System.Collections.Generic;
 using System.IO;

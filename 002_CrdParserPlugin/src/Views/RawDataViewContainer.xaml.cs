@@ -1,5 +1,5 @@
 using CisacLib.EDI;
-using IxraRiaFunctions.Documentation;
+using DevFsFunctions.Documentation;
 using System.Collections.Generic;
 using System.Windows.Controls;
 

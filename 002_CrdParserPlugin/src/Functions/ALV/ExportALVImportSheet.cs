@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CisacLib.CisacEDIRecordFields;
 using CisacLib.EDI;
 using CisacLib.EDI.Records;
 using CrdParser.Model.Hierarchy;

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
-using CrdParserPlugin.Database;
 using CrdParserPlugin.Model;
 using DevFsFunctions.Events;
 using DevFsFunctions.WPF;

@@ -1,6 +1,6 @@
 using CisacLib.EDI.Hierarchy;
 using CisacWPFComponents.Records;
-using IxraRiaFunctions.Documentation;
+using DevFsFunctions.Documentation;
 using System.Windows.Controls;
 
 namespace CrdParserPlugin.Views.Details

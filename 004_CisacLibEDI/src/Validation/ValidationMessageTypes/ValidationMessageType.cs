@@ -223,7 +223,7 @@ namespace CisacLib.EDI.Validation.ValidationMessageTypes
                 {
                     if (!type.Description.Equals(dType.Description))
                         log.Add("Validation Message [" + type.Id + "]: (" + type.Description + ") could not be loaded, because a message with the same ID " +
-                                    "is already in the list (" + dType.Description + ").", EnumLogLevel.Warn, LogMsgType.Internal);
+                                    "is already in the list (" + dType.Description + ").", EnumLogLevel.Warning, LogMsgType.Internal);
                 }
                 else
                     _validationMessages.Add(type.Id, type);
