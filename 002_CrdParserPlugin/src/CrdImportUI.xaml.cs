@@ -73,7 +73,7 @@ namespace CrdParserPlugin
 
         private void MainMenuViewCloseHandler(object sender, EventArgs e)
         {
-            Border_MenuDispay.Visibility = Visibility.Visible;
+            Border_MenuDispay.Visibility = Visibility.Collapsed;
         }
 
         /// <summary>

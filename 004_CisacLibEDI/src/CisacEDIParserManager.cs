@@ -82,6 +82,7 @@ namespace CisacLib.EDI
                 result.Records.Add((CisacEDIRecordBase)Activator.CreateInstance(recordType, lines[i], i + 1, result, _cache));
             }
 
+            validationManager?.Initialize(result);
             result.Hierarchy = BuildHierarchy(result);
             foreach (var transaction in result.Hierarchy.Groups.SelectMany(g => g.Transactions))
                 transaction.Parse();

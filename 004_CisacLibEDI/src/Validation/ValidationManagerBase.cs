@@ -34,13 +34,22 @@ namespace CisacLib.EDI.Validation
 
         protected abstract void ImplementationSpecificRules(CisacEDIParserResult resultItem);
 
-        public void Validate(CisacEDIParserResult resultItem)
+        /// <summary>
+        /// Runs InitImplementationSpecific once; the parser calls it before the transactions parse,
+        /// since their messages need the implementation's rules.
+        /// </summary>
+        internal void Initialize(CisacEDIParserResult resultItem)
         {
             if (!_initialized)
             {
                 InitImplementationSpecific(resultItem);
                 _initialized = true;
             }
+        }
+
+        public void Validate(CisacEDIParserResult resultItem)
+        {
+            Initialize(resultItem);
 
             _parents.Clear();
             var transmission = resultItem.Hierarchy;

@@ -548,7 +548,7 @@ namespace CrdParserPlugin.Views.Amounts
                     switch (attribute)
                     {
                         case "ExploitationSource":
-                            if (!_filter[attribute].Contains(record.ExploitationSourceName))
+                            if (!_filter[attribute].Contains(record.ExploitationSourceIdentifier))
                                 return false;
                             break;
                         case "Beneficiary":

@@ -11,7 +11,6 @@ using System.Windows.Media;
 using CrdParserPlugin.Model;
 using DevFsFunctions.Events;
 using DevFsFunctions.WPF;
-using EventArgs = DevFsFunctions.Events.EventArgs;
 
 
 namespace CrdParserPlugin.Views.Amounts
