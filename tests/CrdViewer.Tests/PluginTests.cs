@@ -63,7 +63,8 @@ namespace CrdViewer.Tests
             Assert.Equal("20.01.2024 - 20.02.2024", Row(composer.WorkExploitationAudiovisualProgramPerformances[0], composer, status, works[0], sdn).Period);
             Assert.Equal("01.01.2024 - 31.03.2024", Row(composer.WorkExploitationRecordingUseSales[0], composer, status, works[0], sdn).Period);
             var icc = Row(author.InterestedPartyCategorizedContingencyPayments[0], author, status, works[0], sdn);
-            Assert.Equal(("ANNA BEISPIEL", "2.50"), (icc.Beneficiary, icc.RemittedAmount));
+            // Rows without a date have an empty period, which the filter lists split.
+            Assert.Equal(("ANNA BEISPIEL", "2.50", ""), (icc.Beneficiary, icc.RemittedAmount, icc.Period));
 
             var status2 = works[1].MusicalWorkDistributionStati[0];
             var adj = Row(status2.MusicalWorkInterestedParties[0].Adjustments[0], status2.MusicalWorkInterestedParties[0], status2, works[1], sdn);

@@ -136,7 +136,7 @@ namespace CrdParserPlugin.Model
         public string Quantity { get; set; }
         [RelatedRecordType("WEP, WEA, WER")]
         [ColumnName("Period\r\nor day")]
-        public string Period { get; set; }
+        public string Period { get; set; } = string.Empty;
         [RelatedRecordType("WEP, WEA")]
         [ColumnName("Exploitation\r\nTime")]
         public string ExploitationTime { get; set; }
