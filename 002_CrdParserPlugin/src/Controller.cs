@@ -24,6 +24,8 @@ namespace CrdParserPlugin
         private static CrdImportUI _crdImportUI;
 
         private List<CisacEDIParserResult> _results = new List<CisacEDIParserResult>();
+        private Dictionary<string, IPI_InterestedPartyInformation> _parties = new Dictionary<string, IPI_InterestedPartyInformation>();
+        private Dictionary<string, ESI_ExploitationSourceInformation> _sources = new Dictionary<string, ESI_ExploitationSourceInformation>();
         private Configuration _configuration;
 
         private Controller()
@@ -103,6 +105,15 @@ namespace CrdParserPlugin
                 results.Add(parserManager.Parse(files[i], validationManager));
             }
             _results = results;
+            _parties = new Dictionary<string, IPI_InterestedPartyInformation>();
+            _sources = new Dictionary<string, ESI_ExploitationSourceInformation>();
+            foreach (var sdn in SdnTransactions)
+            {
+                foreach (var party in sdn.InterestedPartyInformations)
+                    _parties.TryAdd(party.InterestedPartyNumber, party);
+                foreach (var source in sdn.ExploitationSourceInformations)
+                    _sources.TryAdd(source.ExploitationSourceIdentifier, source);
+            }
             return results;
         }
 
@@ -165,7 +176,7 @@ namespace CrdParserPlugin
         /// </summary>
         public IPI_InterestedPartyInformation GetIPIfromId(string interestedPartyNumber)
         {
-            return SdnTransactions.SelectMany(t => t.InterestedPartyInformations).FirstOrDefault(x => x.InterestedPartyNumber.Equals(interestedPartyNumber));
+            return _parties.TryGetValue(interestedPartyNumber ?? string.Empty, out var party) ? party : null;
         }
 
         /// <summary>
@@ -174,8 +185,7 @@ namespace CrdParserPlugin
         /// </summary>
         public ESI_ExploitationSourceInformation GetExploitationSource(string exploitationSourceIdentifier)
         {
-            var result = SdnTransactions.SelectMany(t => t.ExploitationSourceInformations).FirstOrDefault(x => x.ExploitationSourceIdentifier.Equals(exploitationSourceIdentifier));
-            if (result == null)
+            if (!_sources.TryGetValue(exploitationSourceIdentifier ?? string.Empty, out var result))
             {
                 Log.Add("Exploitation source [" + exploitationSourceIdentifier + "] has no ESI record.", EnumLogLevel.Warning, LogMsgType.DataInconsistency);
                 result = new ESI_ExploitationSourceInformation();
