@@ -128,9 +128,12 @@ namespace CrdParserPlugin
             _results.Select(r => r.Hierarchy?.Groups.FirstOrDefault(g => g.TransactionType.Equals("SDN"))?.Transactions.FirstOrDefault() as Transaction_SDN)
                     .Where(t => t != null);
 
-        private IEnumerable<Transaction_MWN> MwnTransactions =>
-            _results.SelectMany(r => r.Hierarchy?.Groups.Where(g => g.TransactionType.Equals("MWN")).SelectMany(g => g.Transactions) ?? Enumerable.Empty<CisacLib.EDI.Hierarchy.TransactionBase>())
-                    .OfType<Transaction_MWN>();
+        /// <summary>
+        /// The transactions of the groups of this transaction type in all loaded files.
+        /// </summary>
+        private IEnumerable<T> Transactions<T>(string transactionType) =>
+            _results.SelectMany(r => r.Hierarchy?.Groups.Where(g => g.TransactionType.Equals(transactionType)).SelectMany(g => g.Transactions) ?? Enumerable.Empty<CisacLib.EDI.Hierarchy.TransactionBase>())
+                    .OfType<T>();
 
         /// <summary>
         /// The SDN record of the first loaded file; its decimal places and currency apply to every
@@ -251,12 +254,11 @@ namespace CrdParserPlugin
         /// </summary>
         public bool HasMoneyRecords(string interestedPartyNumber)
         {
-            bool paidByWork = MwnTransactions.SelectMany(t => t.MusicalWorkDistributionStati).SelectMany(s => s.MusicalWorkInterestedParties)
+            bool paidByWork = Transactions<Transaction_MWN>("MWN").SelectMany(t => t.MusicalWorkDistributionStati).SelectMany(s => s.MusicalWorkInterestedParties)
                 .Any(ip => ip.MIP_MusicalWorkInterestedParty.InterestedPartyNumber.Equals(interestedPartyNumber)
                            && (ip.WorkExploitationWorkPerformances.Any() || ip.WorkExploitationAudiovisualProgramPerformances.Any() || ip.WorkExploitationRecordingUseSales.Any()
                                || ip.WorkExploitationPerformanceBonusIndications.Any() || ip.InterestedPartyCategorizedContingencyPayments.Any() || ip.Adjustments.Any()));
-            return paidByWork || _results.SelectMany(r => r.Hierarchy?.Groups.Where(g => g.TransactionType.Equals("AHP")).SelectMany(g => g.Transactions) ?? Enumerable.Empty<CisacLib.EDI.Hierarchy.TransactionBase>())
-                .OfType<Transaction_AHP>().Any(t => t.AHP_AdHocPayment.InterestedPartyNumber.Equals(interestedPartyNumber));
+            return paidByWork || Transactions<Transaction_AHP>("AHP").Any(t => t.AHP_AdHocPayment.InterestedPartyNumber.Equals(interestedPartyNumber));
         }
 
         /// <summary>

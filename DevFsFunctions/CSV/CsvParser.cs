@@ -132,7 +132,7 @@ namespace DevFsFunctions.CSV
         /// CsvFieldDescription index. The header row uses CsvColumnName, else the property name.
         /// A value holding the separator, a quote or a line break is quoted. Failures are logged.
         /// </summary>
-        public static bool Write<T>(IEnumerable<T> items, string file, string separator, bool writeHeader, Encoding encoding, Log log)
+        public static void Write<T>(IEnumerable<T> items, string file, string separator, bool writeHeader, Encoding encoding, Log log)
             where T : CsvItem
         {
             var columns = GetColumns(typeof(T));
@@ -146,12 +146,10 @@ namespace DevFsFunctions.CSV
                     foreach (T item in items)
                         writer.WriteLine(string.Join(separator, columns.Select(c => Quote(c.Property.GetValue(item)?.ToString() ?? string.Empty, separator))));
                 }
-                return true;
             }
             catch (Exception e)
             {
                 log.Add("Error writing CSV file [" + file + "]: " + e.GetBaseException().Message, EnumLogLevel.Error, CsvLogMsgType.Write);
-                return false;
             }
         }
 
