@@ -117,6 +117,9 @@ namespace CrdParserPlugin
             return results;
         }
 
+        /// <summary>
+        /// Stand-in for the host program's feedback service: a plain message box.
+        /// </summary>
         public void ShowFeedbackWindow(string message = "", string details = "")
         {
             MessageBox.Show(string.IsNullOrEmpty(details) ? message : message + Environment.NewLine + Environment.NewLine + details, "Feedback");

@@ -28,11 +28,13 @@ namespace CrdParserPlugin.Views.Amounts
         public event EventHandler Cancel;
 
         /// <summary>
-        /// One check box per payment column, checked when the column is visible.
+        /// One check box per payment column, unchecked when the user has hidden the column (not when
+        /// it merely has no content in the loaded files).
         /// </summary>
         public void Init(IEnumerable<AmountColumnItem> columns)
         {
-            _choices = columns.Select(c => new ColumnChoice { Name = c.PropertyInfo.Name, Display = c.Display, IsChecked = c.IsVisible })
+            var hidden = Controller.Instance.FilteredColumns.ToHashSet();
+            _choices = columns.Select(c => new ColumnChoice { Name = c.PropertyInfo.Name, Display = c.Display, IsChecked = !hidden.Contains(c.PropertyInfo.Name) })
                               .ToList();
             ItemsControl_Columns.ItemsSource = _choices;
         }
