@@ -127,16 +127,24 @@ namespace CrdParserPlugin
 
         #region Loaded data
 
-        private IEnumerable<Transaction_SDN> SdnTransactions =>
-            _results.Select(r => r.Hierarchy?.Groups.FirstOrDefault(g => g.TransactionType.Equals("SDN"))?.Transactions.FirstOrDefault() as Transaction_SDN)
-                    .Where(t => t != null);
+        /// <summary>
+        /// The SDN transaction of a file, or null when it has none.
+        /// </summary>
+        internal static Transaction_SDN SdnTransaction(CisacEDIParserResult result) => Transactions<Transaction_SDN>(result, "SDN").FirstOrDefault();
+
+        private IEnumerable<Transaction_SDN> SdnTransactions => _results.Select(SdnTransaction).Where(t => t != null);
+
+        /// <summary>
+        /// The transactions of the groups of this transaction type in a file.
+        /// </summary>
+        private static IEnumerable<T> Transactions<T>(CisacEDIParserResult result, string transactionType) =>
+            (result.Hierarchy?.Groups.Where(g => g.TransactionType.Equals(transactionType)).SelectMany(g => g.Transactions) ?? Enumerable.Empty<CisacLib.EDI.Hierarchy.TransactionBase>())
+                    .OfType<T>();
 
         /// <summary>
         /// The transactions of the groups of this transaction type in all loaded files.
         /// </summary>
-        private IEnumerable<T> Transactions<T>(string transactionType) =>
-            _results.SelectMany(r => r.Hierarchy?.Groups.Where(g => g.TransactionType.Equals(transactionType)).SelectMany(g => g.Transactions) ?? Enumerable.Empty<CisacLib.EDI.Hierarchy.TransactionBase>())
-                    .OfType<T>();
+        private IEnumerable<T> Transactions<T>(string transactionType) => _results.SelectMany(r => Transactions<T>(r, transactionType));
 
         /// <summary>
         /// The SDN record of the first loaded file; its decimal places and currency apply to every
@@ -284,9 +292,8 @@ namespace CrdParserPlugin
             var result = new List<KeyValuePair<Transaction_MWN, Transaction_SDN>>();
             foreach (var parserResult in _results)
             {
-                var groups = parserResult.Hierarchy?.Groups ?? new List<CisacLib.EDI.Hierarchy.Group>();
-                var sdn = groups.FirstOrDefault(g => g.TransactionType.Equals("SDN"))?.Transactions.FirstOrDefault() as Transaction_SDN;
-                foreach (var work in groups.Where(g => g.TransactionType.Equals("MWN")).SelectMany(g => g.Transactions).OfType<Transaction_MWN>())
+                var sdn = SdnTransaction(parserResult);
+                foreach (var work in Transactions<Transaction_MWN>(parserResult, "MWN"))
                     if (work.MWN_MusicalWorkNotification.SocietyWorkIdentifier.Equals(societyWorkIdentifier))
                         result.Add(new KeyValuePair<Transaction_MWN, Transaction_SDN>(work, sdn));
             }

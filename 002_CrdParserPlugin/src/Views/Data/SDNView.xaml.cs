@@ -3,7 +3,6 @@ using CrdParser.Model.Hierarchy;
 using DevFsFunctions.Documentation;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -33,7 +32,7 @@ namespace CrdParserPlugin.Views.Data
             foreach (var result in cisacEDIParserResults)
             {
                 StackPanel_Distributions.Children.Add(new TextBlock { Text = result.FileName, FontWeight = FontWeights.Bold, Margin = new Thickness(0, 4, 0, 2) });
-                var sdn = result.Hierarchy?.Groups.FirstOrDefault(g => g.TransactionType.Equals("SDN"))?.Transactions.FirstOrDefault();
+                var sdn = Controller.SdnTransaction(result);
                 if (sdn == null)
                 {
                     StackPanel_Distributions.Children.Add(new TextBlock { Text = "No SDN transaction." });
