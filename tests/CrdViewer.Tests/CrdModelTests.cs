@@ -47,6 +47,8 @@ namespace CrdViewer.Tests
             Assert.Equal("0276", sdn.ExploitationSourceInformations[2].ExploitationTerritoryCode);
             Assert.Equal(new[] { "HANS MUSTER", "ANNA BEISPIEL", "PETER KOMPONIST", "MUSIKVERLAG ALPEN AG" }, sdn.InterestedPartyInformations.Select(x => x.FullName));
             Assert.Single(sdn.CurrencyConversionRates);
+            Assert.Single(sdn.TerritorySpecificDistributionInformations);
+            Assert.Single(sdn.RecordedProductInformations);
 
             var works = groups[1].Transactions.Cast<Transaction_MWN>().ToList();
             Assert.Equal(new[] { "ALPENGLUEHEN", "SONNENTANZ" }, works.Select(w => w.MWN_MusicalWorkNotification.OriginalWorkTitle));

@@ -77,6 +77,13 @@ namespace CrdViewer.Tests
             var both = new SDN_SocietyDistributionNotification { TypeOfRightCategory = "BOT" };
             Assert.Equal("PER", Row(composer.WorkExploitationWorkPerformances[0], composer, status, works[0], both).RightCategory);
             Assert.Equal("[null]", new PaymentRecordDisplayItem(((Transaction_AHP)groups[2].Transactions[0]).AHP_AdHocPayment, both).RightCategory);
+
+            // A writer whose IP number has no IPI record is left out of the authors.
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".022");
+            File.WriteAllLines(file, File.ReadAllLines(SampleFile).Select(l => l.StartsWith("MIP0000000000000009") ? l.Replace("00087654321", "00099999999") : l));
+            var work = (Transaction_MWN)Controller.Instance.LoadFiles(new[] { file })[0].Hierarchy.Groups[1].Transactions[0];
+            var writers = work.MusicalWorkDistributionStati[0];
+            Assert.Equal("HANS MUSTER", Row(writers.MusicalWorkInterestedParties[0].WorkExploitationWorkPerformances[0], writers.MusicalWorkInterestedParties[0], writers, work, sdn).AuthorsDisplay);
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace CrdParser.Model.Hierarchy
         public List<RPI_RecordedProductInformation> RecordedProductInformations { get; private set; }
 
         /// <summary>
-        /// Reads the detail records in the order ESI, IPI, API, CCR, RPI. Each loop takes
+        /// Reads the detail records in the order ESI, IPI, API, CCR, TDI, RPI. Each loop takes
         /// consecutive records of one type and stops at the first record of another type, so
         /// reordering these loops changes which records get collected.
         /// </summary>
@@ -74,7 +74,7 @@ namespace CrdParser.Model.Hierarchy
                 currentItem = workerData.CurrentItem<ESI_ExploitationSourceInformation>();
             }
 
-            // Reports a missing IPI at index 2 in the same way. API, CCR and RPI lines after this
+            // Reports a missing IPI at index 2 in the same way. API, CCR, TDI and RPI lines after this
             // are optional.
             var currentItem2 = workerData.CurrentItem<IPI_InterestedPartyInformation>("SDN", ValidationLevel.DTT, 2);
             while (currentItem2 != null)
@@ -100,6 +100,14 @@ namespace CrdParser.Model.Hierarchy
                 CurrencyConversionRates.Add(currentItem4);
                 workerData.NextRecord();
                 currentItem4 = workerData.CurrentItem<CCR_CurrencyConversionRate>();
+            }
+
+            var currentItem6 = workerData.CurrentItem<TDI_TerritorySpecificDistributionInformation>();
+            while (currentItem6 != null)
+            {
+                TerritorySpecificDistributionInformations.Add(currentItem6);
+                workerData.NextRecord();
+                currentItem6 = workerData.CurrentItem<TDI_TerritorySpecificDistributionInformation>();
             }
 
             var currentItem5 = workerData.CurrentItem<RPI_RecordedProductInformation>();

@@ -193,7 +193,7 @@ namespace CrdParserPlugin.Model
         /// The one emphasized column. Every record type fills it from the amount that record
         /// actually remits.
         /// </summary>
-        [RelatedRecordType("WEP, WEA, WER, WBI, AHP")]
+        [RelatedRecordType("ICC, ADJ, WEP, WEA, WER, WBI, AHP")]
         [ColumnName("Remitted\r\nAmount")]
         [IsSummableColumn(true)]
         [EmphasizedColumn]
@@ -381,7 +381,7 @@ namespace CrdParserPlugin.Model
             SourceSocietyCommissionAmount = Controller.Instance.ConvertStringToAmount(wea.SourceSocietyCommissionAmount, wea.LineNumber, null).ToString("#,##0.00");
             RemittedAmount = Controller.Instance.ConvertStringToAmount(wea.RemittedRoyaltyAmount, wea.LineNumber, null).ToString("#,##0.00");
             SocietyAVWorkIdentifier = wea.SocietyAudiovisualWorkIdentifier;
-            Origin = CisacCodes.Instance.GetInformationByCode("Basis of Rate Calculation", wea.Origin, Controller.Instance.Log)?.Name ?? wea.Origin;
+            Origin = wea.Origin;
             CueSequence = TrimZeros(wea.CueSequence);
             Duration = TrimZeros(wea.Duration);
             ProductCatalogueNumber = wea.ProductCalalogueNumber;
@@ -544,10 +544,10 @@ namespace CrdParserPlugin.Model
                         if (CisacCodes.Instance.GetInformationByCode("Writer designation", iplist.MIP_MusicalWorkInterestedParty.IPRole, new DevFsFunctions.Logging.Log()) != null)
                             if (!iplist.MIP_MusicalWorkInterestedParty.IPRole.Equals("PA"))
                             {
-                                // ipInfo is dereferenced without a null check, so every author IP
-                                // on the work has to resolve through GetIPIfromId.
+                                // An author IP with no IPI record is left out.
                                 IPI_InterestedPartyInformation ipInfo = controllerInstance.GetIPIfromId(iplist.MIP_MusicalWorkInterestedParty.InterestedPartyNumber);
-                                controllerInstance.AddToDictionary(Authors, ipInfo.InterestedPartyNumber, ipInfo.FullName, "Interested Party");
+                                if (ipInfo != null)
+                                    controllerInstance.AddToDictionary(Authors, ipInfo.InterestedPartyNumber, ipInfo.FullName, "Interested Party");
                             }
 
         }

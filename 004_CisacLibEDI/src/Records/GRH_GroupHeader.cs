@@ -55,7 +55,7 @@ namespace CisacLib.EDI.Records
                 if (group.Header.Equals(this)) //current group
                     if (added == false)
                         ValidationResult.Add("GRH", ValidationLevel.Field, 5, "The transaction type [" + TransactionType + "] has been already used " +
-                                                                    "before in line [" + group.Header.LineNumber + "].", LineNumber, ValidatedFields.Create(this, nameof(TransactionType)));
+                                                                    "before in line [" + currentTransmission.Groups.Find(g => g.TransactionType.Equals(TransactionType)).Header.LineNumber + "].", LineNumber, ValidatedFields.Create(this, nameof(TransactionType)));
             }
         }
 

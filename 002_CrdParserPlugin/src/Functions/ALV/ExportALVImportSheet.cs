@@ -320,7 +320,7 @@ namespace CrdParserPlugin.Functions.ALV
             {
                 if(int.TryParse(ip.MIP_MusicalWorkInterestedParty.ShareNumerator, out int numerator))
                 {
-                    if(int.TryParse(ip.MIP_MusicalWorkInterestedParty.ShareDenominator, out int denominator))
+                    if(int.TryParse(ip.MIP_MusicalWorkInterestedParty.ShareDenominator, out int denominator) && denominator != 0)
                         result.Anteil_Proz = (Convert.ToDouble(numerator) / Convert.ToDouble(denominator) * 100).ToString("0.00");
                 }
             }

@@ -49,7 +49,7 @@ namespace CrdParserPlugin.Views.Amounts
                         string ipRole = mip.MIP_MusicalWorkInterestedParty.IPRole;
                         string ipNumber = mip.MIP_MusicalWorkInterestedParty.InterestedPartyNumber;
                         string typeOfRight = Controller.Instance.TypeOfRight(mwds.MusicalWorkDistributionStatusRights, kv.Value);
-                        string ipName = Controller.Instance.GetIPIfromId(ipNumber).FullName;
+                        string ipName = Controller.Instance.GetIPIfromId(ipNumber)?.FullName;
 
 
                         ShareItem actualShareItem = null;
