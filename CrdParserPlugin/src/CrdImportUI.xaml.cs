@@ -43,7 +43,7 @@ namespace CrdParserPlugin
             ContentControl_Main.Content = introView;
 
             MainMenuView_Object.Close += MainMenuViewCloseHandler;
-            MainMenuView_Object.MenuLoadCwr += MainMenuViewMenuLoadCwrHandler;
+            MainMenuView_Object.MenuLoadCrd += MainMenuViewMenuLoadCrdHandler;
             MainMenuView_Object.MenuAbout += MainMenuViewMenuAboutHandler;
             MainMenuView_Object.MenuFeedback += MainMenuViewMenuFeedbackHandler;
 
@@ -66,14 +66,14 @@ namespace CrdParserPlugin
             Border_AboutDisplay.Visibility = Visibility.Visible;
         }
 
-        private void MainMenuViewMenuLoadCwrHandler(object sender, EventArgs e)
+        private void MainMenuViewMenuLoadCrdHandler(object sender, EventArgs e)
         {
             LoadNewCrdFile();
         }
 
         private void MainMenuViewCloseHandler(object sender, EventArgs e)
         {
-            Border_MenuDispay.Visibility = Visibility.Collapsed;
+            Border_MenuDisplay.Visibility = Visibility.Collapsed;
         }
 
         /// <summary>
@@ -118,11 +118,11 @@ namespace CrdParserPlugin
             // Raw data
             TextBlock_ViewRawData_Details.Text = totalTransactions + " transactions";
 
-            // CWR-Data
-            TextBlock_ViewCwrData_Details.Text = totalTransactions + " transactions";
+            // CRD-Data
+            TextBlock_ViewCrdData_Details.Text = totalTransactions + " transactions";
 
             // Export
-            TextBlock_ExportCwr_Details.Text = "Export CRD-Data in various formats";
+            TextBlock_ExportCrd_Details.Text = "Export CRD-Data in various formats";
 
             // Create documentation
             var assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(x => x.GetName().Name.Equals("CrdParser"));
@@ -157,7 +157,7 @@ namespace CrdParserPlugin
 
         private void Button_ShowMenu_Click(object sender, RoutedEventArgs e)
         {
-            Border_MenuDispay.Visibility = Visibility.Visible;
+            Border_MenuDisplay.Visibility = Visibility.Visible;
         }
 
         private void Border_Reload_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -169,7 +169,7 @@ namespace CrdParserPlugin
             DisplayImportLog();
         }
 
-        private void Border_ViewCwrData_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void Border_ViewCrdData_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             DisplayCrdData();
         }
@@ -246,7 +246,7 @@ namespace CrdParserPlugin
 
         public void DisplayCrdData()
         {
-            DisplayActiveHeader(Border_ViewCwrData);
+            DisplayActiveHeader(Border_ViewCrdData);
             ContentControl_Main.Content = _crdDataView;
         }
 

@@ -65,7 +65,7 @@ namespace CrdViewer.Tests
             Assert.Equal("GERMANY", Assert.Single(composer.WorkExploitationRecordingUseSales).CountryOfLicencingAbbreviatedName);
             var author = status1.MusicalWorkInterestedParties[1];
             Assert.Single(author.WorkExploitationWorkPerformances);
-            Assert.Equal("WEP000000000002", Assert.Single(author.WorkExploitationPerformanceBonusIndications).WorkExploitationReferenceIndentifier);
+            Assert.Equal("WEP000000000002", Assert.Single(author.WorkExploitationPerformanceBonusIndications).WorkExploitationReferenceIdentifier);
             Assert.Equal("+", Assert.Single(author.InterestedPartyCategorizedContingencyPayments).RemittingSocietyContingencyAmountSign);
 
             var status2 = Assert.Single(works[1].MusicalWorkDistributionStati);

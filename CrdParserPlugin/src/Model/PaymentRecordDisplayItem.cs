@@ -384,7 +384,7 @@ namespace CrdParserPlugin.Model
             Origin = wea.Origin;
             CueSequence = TrimZeros(wea.CueSequence);
             Duration = TrimZeros(wea.Duration);
-            ProductCatalogueNumber = wea.ProductCalalogueNumber;
+            ProductCatalogueNumber = wea.ProductCatalogueNumber;
             BasisOfRateCalculation = CisacCodes.Instance.GetInformationByCode("Basis of Rate Calculation", wea.BasisOfRateCalculation, Controller.Instance.Log)?.Name ?? wea.BasisOfRateCalculation;
         }
 
@@ -447,7 +447,7 @@ namespace CrdParserPlugin.Model
             SourceSocietyTaxAmount = Controller.Instance.ConvertStringToAmount(wbi.SourceSocietyTaxAmount, wbi.LineNumber, null).ToString("#,##0.00");
             SourceSocietyCommissionAmount = Controller.Instance.ConvertStringToAmount(wbi.SourceSocietyCommissionAmount, wbi.LineNumber, null).ToString("#,##0.00");
             RemittedAmount = Controller.Instance.ConvertStringToAmount(wbi.RemittedRoyaltyAmount, wbi.LineNumber, null).ToString("#,##0.00");
-            WorkExploitationReferenceIdentifier = wbi.WorkExploitationReferenceIndentifier;
+            WorkExploitationReferenceIdentifier = wbi.WorkExploitationReferenceIdentifier;
         }
 
         /// <summary>

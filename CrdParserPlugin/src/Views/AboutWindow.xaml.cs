@@ -21,7 +21,7 @@ namespace CrdParserPlugin.Views
             InitializeComponent();
             // The embedded intro view is reused for its text only, so its load-file panel is
             // hidden here.
-            IntroView_Object.StackPanel_LoadCwrFile.Visibility = Visibility.Collapsed;
+            IntroView_Object.StackPanel_LoadCrdFile.Visibility = Visibility.Collapsed;
             // Shows the time the control was created, not when it is displayed.
             TextBlock_CurrentDate.Text = DateTime.Now.ToString();
             TextBlock_Programversion.Text = "v" + Assembly.GetExecutingAssembly().GetName().Version.ToString();

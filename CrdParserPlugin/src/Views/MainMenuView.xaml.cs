@@ -18,7 +18,7 @@ namespace CrdParserPlugin.Views
         /// <summary>
         /// This is raised by Border_MenuLoadCrd.
         /// </summary>
-        public event EventHandler MenuLoadCwr;
+        public event EventHandler MenuLoadCrd;
 
         public event EventHandler MenuFeedback;
 
@@ -33,7 +33,7 @@ namespace CrdParserPlugin.Views
 
         private void Border_MenuLoadCrd_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            MenuLoadCwr?.Invoke(this, new EventArgs());
+            MenuLoadCrd?.Invoke(this, new EventArgs());
         }
 
         /// <summary>

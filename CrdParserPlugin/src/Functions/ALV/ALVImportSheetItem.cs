@@ -10,7 +10,7 @@ namespace CrdParserPlugin.Functions.ALV
     {
         [CsvColumnName("ASSIGNEDTO")]
         [CsvFieldDescription(0)]
-        public string AsignedTo { get; set; }
+        public string AssignedTo { get; set; }
 
         [CsvColumnName("WORKTITLE")]
         [CsvFieldDescription(1)]

@@ -86,7 +86,7 @@ namespace CrdParserPlugin.Functions.ALV
                                 // Bonus and adjustment rows have no exploitation source. The
                                 // licensee column is set to a fixed label instead.
                                 wbiResult.Lizenznehmer = "Bonus";
-                                wbiResult.Info = wbi.WorkExploitationReferenceIndentifier;
+                                wbiResult.Info = wbi.WorkExploitationReferenceIdentifier;
                                 wbiResult.Betrag_Netto = Controller.Instance.ConvertStringToAmount(wbi.RemittedRoyaltyAmount, wbi.Currency, wbi.LineNumber).ToString("0.00");
                                 result.Add(wbiResult);
                             }
@@ -120,8 +120,8 @@ namespace CrdParserPlugin.Functions.ALV
                     // stay empty.
                     var ahpResult = new ALVImportSheetItem();
                     var ipiRecord = GetIPIRecord(parserResult, ahpTransaction.AHP_AdHocPayment.InterestedPartyNumber);
-                    if(ipiRecord != null) ahpResult.AsignedTo = (ipiRecord.IpFirstName + " " + ipiRecord.IpName).Trim();
-                    else ahpResult.AsignedTo = "UNKNOWN";
+                    if(ipiRecord != null) ahpResult.AssignedTo = (ipiRecord.IpFirstName + " " + ipiRecord.IpName).Trim();
+                    else ahpResult.AssignedTo = "UNKNOWN";
                     ahpResult.Betrag_Netto = Controller.Instance.ConvertStringToAmount(ahpTransaction.AHP_AdHocPayment.RemittedRoyaltyAmount, ahpTransaction.AHP_AdHocPayment.Currency, ahpTransaction.AHP_AdHocPayment.LineNumber).ToString("0.00");
                     ahpResult.Info = ahpTransaction.AHP_AdHocPayment.Comments;
                     ahpResult.SocietyId = _senderId;
@@ -285,8 +285,8 @@ namespace CrdParserPlugin.Functions.ALV
             var result = new ALVImportSheetItem();
             result.Titel = transaction.MWN_MusicalWorkNotification.OriginalWorkTitle;
             var ipiRecord = GetIPIRecord(parserResult, ip.MIP_MusicalWorkInterestedParty.InterestedPartyNumber);
-            if(ipiRecord != null) result.AsignedTo = (ipiRecord.IpFirstName + " " + ipiRecord.IpName).Trim();
-            else result.AsignedTo = "UNKNOWN";
+            if(ipiRecord != null) result.AssignedTo = (ipiRecord.IpFirstName + " " + ipiRecord.IpName).Trim();
+            else result.AssignedTo = "UNKNOWN";
             result.Werk_ID = transaction.MWN_MusicalWorkNotification.SongCodeOfPublisher;
             // Falls back from the publisher song code to the society work id, then to the ISWC.
             if (string.IsNullOrWhiteSpace(result.Werk_ID))
@@ -347,7 +347,7 @@ namespace CrdParserPlugin.Functions.ALV
         {
             var result = new ALVImportSheetItem();
             result.Titel = source.Titel;
-            result.AsignedTo = source.AsignedTo;
+            result.AssignedTo = source.AssignedTo;
             result.Werk_ID = source.Werk_ID;
             result.Rechteart = source.Rechteart;
             result.Anteil_Proz = source.Anteil_Proz;

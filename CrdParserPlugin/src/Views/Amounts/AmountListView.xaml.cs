@@ -143,7 +143,7 @@ namespace CrdParserPlugin.Views.Amounts
             // Two chips count as the same filter when both the attribute and the filter value
             // match. The display text is not compared.
             var existingFilter = from x in WpfHelper.FindVisualChildren<FilterDisplayItem>(WrapPanel_Filter)
-                                 where x.TextBlock_FilterAtribute.Text.Equals(e.theArgument.TextBlock_FilterAtribute.Text)
+                                 where x.TextBlock_FilterAttribute.Text.Equals(e.theArgument.TextBlock_FilterAttribute.Text)
                                      && x.TextBlock_FilterFilterValue.Text.Equals(e.theArgument.TextBlock_FilterFilterValue.Text)
                                  select x;
 
@@ -152,8 +152,8 @@ namespace CrdParserPlugin.Views.Amounts
             if (existingFilter.Any())
                 return;
 
-            if (!_filter.TryGetValue(e.theArgument.TextBlock_FilterAtribute.Text, out HashSet<string>? filterBy))
-                _filter.Add(e.theArgument.TextBlock_FilterAtribute.Text, new HashSet<string> { e.theArgument.TextBlock_FilterFilterValue.Text });
+            if (!_filter.TryGetValue(e.theArgument.TextBlock_FilterAttribute.Text, out HashSet<string>? filterBy))
+                _filter.Add(e.theArgument.TextBlock_FilterAttribute.Text, new HashSet<string> { e.theArgument.TextBlock_FilterFilterValue.Text });
             else
                 filterBy.Add(e.theArgument.TextBlock_FilterFilterValue.Text);
 
@@ -190,12 +190,12 @@ namespace CrdParserPlugin.Views.Amounts
             {
                 // These attribute names must match the case labels in Filter. A name with no case
                 // is stored but filters nothing.
-                split.TextBlock_FilterAtribute.Text = "ExploitationSource";
+                split.TextBlock_FilterAttribute.Text = "ExploitationSource";
                 split.TextBlock_FilterDisplayValue.Text = sourceRecord.ExploitationSourceName;
                 split.TextBlock_FilterFilterValue.Text = sourceRecord.ExploitationSourceIdentifier;
 
                 split2 = new FilterDisplayItem();
-                split2.TextBlock_FilterAtribute.Text = "Territory";
+                split2.TextBlock_FilterAttribute.Text = "Territory";
                 split2.TextBlock_FilterDisplayValue.Text = sourceRecord.ExploitationTerritoryAbbreviatedName;
                 split2.TextBlock_FilterFilterValue.Text = sourceRecord.ExploitationTerritoryCode;
             }
@@ -205,7 +205,7 @@ namespace CrdParserPlugin.Views.Amounts
                 // Authors, whose values are matched against the record's author keys.
                 if (Controller.Instance.HasMoneyRecords(parties.InterestedPartyNumber))
                 {
-                    split.TextBlock_FilterAtribute.Text = "Beneficiary";
+                    split.TextBlock_FilterAttribute.Text = "Beneficiary";
                     split.TextBlock_FilterDisplayValue.Text = parties.FullName;
                     // Leading zeros are stripped, so "000123" becomes "123". Filter compares this
                     // value directly with record.InterestedPartyNumber.
@@ -213,14 +213,14 @@ namespace CrdParserPlugin.Views.Amounts
                 }
                 else
                 {
-                    split.TextBlock_FilterAtribute.Text = "Authors";
+                    split.TextBlock_FilterAttribute.Text = "Authors";
                     split.TextBlock_FilterDisplayValue.Text = parties.FullName;
                     split.TextBlock_FilterFilterValue.Text = parties.InterestedPartyNumber;
                 }
             }
             else if (theArgument is MWN_MusicalWorkNotification work)
             {
-                split.TextBlock_FilterAtribute.Text = "WorkTitle";
+                split.TextBlock_FilterAttribute.Text = "WorkTitle";
                 split.TextBlock_FilterDisplayValue.Text = work.OriginalWorkTitle;
                 split.TextBlock_FilterFilterValue.Text = work.SocietyWorkIdentifier;
                 // If the record is of none of the three types, split stays empty and is still
@@ -262,19 +262,19 @@ namespace CrdParserPlugin.Views.Amounts
                 filter.Remove -= RemoveFilterHandler;
                 WrapPanel_Filter.Children.Remove(filter);
 
-                if (_filter.TryGetValue(filter.TextBlock_FilterAtribute.Text, out HashSet<string>? filterBy))
+                if (_filter.TryGetValue(filter.TextBlock_FilterAttribute.Text, out HashSet<string>? filterBy))
                 {
                     filterBy.Remove(filter.TextBlock_FilterFilterValue.Text);
                     // An empty value set is removed along with its key. Filter would otherwise
                     // reject every row for that attribute, because Contains on an empty set is
                     // always false.
                     if (filterBy.Count == 0)
-                        _filter.Remove(filter.TextBlock_FilterAtribute.Text);
+                        _filter.Remove(filter.TextBlock_FilterAttribute.Text);
                 }
 
                 // The removed value is handed back to the filter dialog so it can be selected
                 // again.
-                FilterConfigurationView_Object.AddValueToFiltertype(filter.TextBlock_FilterAtribute.Text, filter.TextBlock_FilterFilterValue.Text, filter.TextBlock_FilterDisplayValue.Text);
+                FilterConfigurationView_Object.AddValueToFiltertype(filter.TextBlock_FilterAttribute.Text, filter.TextBlock_FilterFilterValue.Text, filter.TextBlock_FilterDisplayValue.Text);
 
                 var view = CollectionViewSource.GetDefaultView(ListView_Main.ItemsSource) as CollectionView;
                 view!.Refresh();

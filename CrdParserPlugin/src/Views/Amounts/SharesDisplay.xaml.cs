@@ -22,7 +22,7 @@ namespace CrdParserPlugin.Views.Amounts
             int af = 0;
             string wt = string.Empty;
             foreach (FilterDisplayItem fdi in filterDisplayItems)
-                if (fdi.TextBlock_FilterAtribute.Text.Equals("WorkTitle"))
+                if (fdi.TextBlock_FilterAttribute.Text.Equals("WorkTitle"))
                 {
                     ++af;
                     wt = fdi.TextBlock_FilterFilterValue.Text;

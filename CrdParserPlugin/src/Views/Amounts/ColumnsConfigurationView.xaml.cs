@@ -11,11 +11,11 @@ namespace CrdParserPlugin.Views.Amounts
     /// <summary>
     /// Lets the user choose the payment columns to show.
     /// </summary>
-    public partial class ColumsConfigurationView : UserControl
+    public partial class ColumnsConfigurationView : UserControl
     {
         private List<ColumnChoice> _choices = new List<ColumnChoice>();
 
-        public ColumsConfigurationView()
+        public ColumnsConfigurationView()
         {
             InitializeComponent();
         }

@@ -269,7 +269,7 @@ namespace CrdParserPlugin.Views.Amounts
                 {
                     // Uses the same key derivation as InitFilterList, so the cache lookup below
                     // hits the right category.
-                    filterDisplayItem.TextBlock_FilterAtribute.Text = border.Name.Substring(7);
+                    filterDisplayItem.TextBlock_FilterAttribute.Text = border.Name.Substring(7);
                     break;
                 }
 
@@ -282,7 +282,7 @@ namespace CrdParserPlugin.Views.Amounts
 
                 // Removed so the value is not offered again once the list is rebuilt on the next
                 // hover. AddValueToFiltertype puts it back.
-                if (_filterValueCache.TryGetValue(filterDisplayItem.TextBlock_FilterAtribute.Text, out Dictionary<string, string> values))
+                if (_filterValueCache.TryGetValue(filterDisplayItem.TextBlock_FilterAttribute.Text, out Dictionary<string, string> values))
                     values.Remove(selection.Key);
 
                 CreatedFilter?.Invoke(this, new EventArgs<FilterDisplayItem>(filterDisplayItem));
