@@ -113,9 +113,9 @@ namespace CisacLib.EDI.Validation
         {
             get
             {
-                foreach (var validationMessage in _items)
+                foreach (var item in _items)
                 {
-                    yield return validationMessage;
+                    yield return item;
                 }
             }
         }

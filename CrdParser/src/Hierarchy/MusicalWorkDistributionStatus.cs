@@ -152,10 +152,10 @@ namespace CrdParser.Model.Hierarchy
             result.MIP_MusicalWorkInterestedParty = mip;
 
             workerData.NextRecord();
-            bool FinishIteration = true;
+            bool continueIteration = true;
             // Each pass stores one record and advances, so the loop ends only when the current
             // record matches none of the six types.
-            while (FinishIteration)
+            while (continueIteration)
             {
                 var wep = workerData.CurrentItem<WEP_WorkExploitationWorkPerformance>();
                 var wea = workerData.CurrentItem<WEA_WorkExploitationAudiovisualProgramPerformance>();
@@ -195,7 +195,7 @@ namespace CrdParser.Model.Hierarchy
                     workerData.NextRecord();
                 }
                 else
-                    FinishIteration = false;
+                    continueIteration = false;
             }
             return result;
         }

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 
 namespace CrdParser.Model.Hierarchy
 {
-    #region Transcation
+    #region Transaction
 
     /// <summary>
     /// Musical work notification: OIP records first, then MDS groups that each carry their own

@@ -66,56 +66,56 @@ namespace CrdParser.Model.Hierarchy
 
             // This overload also reports to validation at level DTT, under SDN with index 1, when
             // no ESI record is found here. The later CurrentItem calls take no such arguments.
-            var currentItem = workerData.CurrentItem<ESI_ExploitationSourceInformation>("SDN", ValidationLevel.DTT, 1);
-            while (currentItem != null)
+            var esi = workerData.CurrentItem<ESI_ExploitationSourceInformation>("SDN", ValidationLevel.DTT, 1);
+            while (esi != null)
             {
-                ExploitationSourceInformations.Add(currentItem);
+                ExploitationSourceInformations.Add(esi);
                 workerData.NextRecord();
-                currentItem = workerData.CurrentItem<ESI_ExploitationSourceInformation>();
+                esi = workerData.CurrentItem<ESI_ExploitationSourceInformation>();
             }
 
             // Reports a missing IPI at index 2 in the same way. API, CCR, TDI and RPI lines after this
             // are optional.
-            var currentItem2 = workerData.CurrentItem<IPI_InterestedPartyInformation>("SDN", ValidationLevel.DTT, 2);
-            while (currentItem2 != null)
+            var ipi = workerData.CurrentItem<IPI_InterestedPartyInformation>("SDN", ValidationLevel.DTT, 2);
+            while (ipi != null)
             {
-                InterestedPartyInformations.Add(currentItem2);
+                InterestedPartyInformations.Add(ipi);
                 workerData.NextRecord();
-                currentItem2 = workerData.CurrentItem<IPI_InterestedPartyInformation>();
+                ipi = workerData.CurrentItem<IPI_InterestedPartyInformation>();
             }
 
             // An empty group leaves the position where it was, so the next group starts reading
             // from the same record.
-            var currentItem3 = workerData.CurrentItem<API_AudioVisualProgramInformation>();
-            while (currentItem3 != null)
+            var api = workerData.CurrentItem<API_AudioVisualProgramInformation>();
+            while (api != null)
             {
-                AudioVisualProgramInformations.Add(currentItem3);
+                AudioVisualProgramInformations.Add(api);
                 workerData.NextRecord();
-                currentItem3 = workerData.CurrentItem<API_AudioVisualProgramInformation>();
+                api = workerData.CurrentItem<API_AudioVisualProgramInformation>();
             }
 
-            var currentItem4 = workerData.CurrentItem<CCR_CurrencyConversionRate>();
-            while (currentItem4 != null)
+            var ccr = workerData.CurrentItem<CCR_CurrencyConversionRate>();
+            while (ccr != null)
             {
-                CurrencyConversionRates.Add(currentItem4);
+                CurrencyConversionRates.Add(ccr);
                 workerData.NextRecord();
-                currentItem4 = workerData.CurrentItem<CCR_CurrencyConversionRate>();
+                ccr = workerData.CurrentItem<CCR_CurrencyConversionRate>();
             }
 
-            var currentItem6 = workerData.CurrentItem<TDI_TerritorySpecificDistributionInformation>();
-            while (currentItem6 != null)
+            var tdi = workerData.CurrentItem<TDI_TerritorySpecificDistributionInformation>();
+            while (tdi != null)
             {
-                TerritorySpecificDistributionInformations.Add(currentItem6);
+                TerritorySpecificDistributionInformations.Add(tdi);
                 workerData.NextRecord();
-                currentItem6 = workerData.CurrentItem<TDI_TerritorySpecificDistributionInformation>();
+                tdi = workerData.CurrentItem<TDI_TerritorySpecificDistributionInformation>();
             }
 
-            var currentItem5 = workerData.CurrentItem<RPI_RecordedProductInformation>();
-            while (currentItem5 != null)
+            var rpi = workerData.CurrentItem<RPI_RecordedProductInformation>();
+            while (rpi != null)
             {
-                RecordedProductInformations.Add(currentItem5);
+                RecordedProductInformations.Add(rpi);
                 workerData.NextRecord();
-                currentItem5 = workerData.CurrentItem<RPI_RecordedProductInformation>();
+                rpi = workerData.CurrentItem<RPI_RecordedProductInformation>();
             }
         }
 

@@ -38,12 +38,12 @@ namespace CrdParser.Model.Hierarchy
 
             // Reports to validation at level DTT, under SIN with index 1, when no SID record is
             // found.
-            var currentItem = workerData.CurrentItem<SID_SocietyspecificInformationDetail>("SIN", ValidationLevel.DTT, 1);
-            while (currentItem != null)
+            var sid = workerData.CurrentItem<SID_SocietyspecificInformationDetail>("SIN", ValidationLevel.DTT, 1);
+            while (sid != null)
             {
-                SocietyspecificInformationDetails.Add(currentItem);
+                SocietyspecificInformationDetails.Add(sid);
                 workerData.NextRecord();
-                currentItem = workerData.CurrentItem<SID_SocietyspecificInformationDetail>();
+                sid = workerData.CurrentItem<SID_SocietyspecificInformationDetail>();
             }
         }
 

@@ -219,11 +219,11 @@ namespace CisacLib.EDI.Validation.ValidationMessageTypes
 
                 // The first row with a given Id wins. Later rows with the same Id are skipped,
                 // with a warning only when their description differs.
-                if (_validationMessages.TryGetValue(type.Id, out ValidationMessageType dType))
+                if (_validationMessages.TryGetValue(type.Id, out ValidationMessageType existingType))
                 {
-                    if (!type.Description.Equals(dType.Description))
+                    if (!type.Description.Equals(existingType.Description))
                         log.Add("Validation Message [" + type.Id + "]: (" + type.Description + ") could not be loaded, because a message with the same ID " +
-                                    "is already in the list (" + dType.Description + ").", EnumLogLevel.Warning, LogMsgType.Internal);
+                                    "is already in the list (" + existingType.Description + ").", EnumLogLevel.Warning, LogMsgType.Internal);
                 }
                 else
                     _validationMessages.Add(type.Id, type);
