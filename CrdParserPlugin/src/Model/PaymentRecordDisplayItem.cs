@@ -489,13 +489,10 @@ namespace CrdParserPlugin.Model
             // The raw, untrimmed ipBeneficiary is still what the IPI lookup below uses, since that
             // lookup may depend on the padded form.
             InterestedPartyNumber = TrimZeros(ipBeneficiary);
-            var controllerInstance = Controller.Instance;
-            {
-                IPI_InterestedPartyInformation ipInfo = controllerInstance.GetIPIfromId(ipBeneficiary);
-                // The null-conditionals mean an unknown IP yields " ", which Trim turns into an
-                // empty beneficiary instead of an exception.
-                Beneficiary = (ipInfo?.IpFirstName + " " + ipInfo?.IpName).Trim();
-            }
+            IPI_InterestedPartyInformation ipInfo = Controller.Instance.GetIPIfromId(ipBeneficiary);
+            // The null-conditionals mean an unknown IP yields " ", which Trim turns into an
+            // empty beneficiary instead of an exception.
+            Beneficiary = (ipInfo?.IpFirstName + " " + ipInfo?.IpName).Trim();
             HashSet<string> rightCategories = new HashSet<string>();
             // Without an SDN record the right category cannot be known, so it shows the "[null]"
             // marker.
@@ -529,25 +526,24 @@ namespace CrdParserPlugin.Model
         /// </summary>
         private void GetMWNTransactionValues(Transaction_MWN mwnTransaction, IEnumerable<MDT_MusicalWorkDistributionStatusTerritory> mdts, MDS_MusicalWorkDistributionStatus mds)
         {
-            var controllerInstance = Controller.Instance;
             WorkTitle = mwnTransaction.MWN_MusicalWorkNotification.OriginalWorkTitle;
             SocietyWorkIdentifier = mwnTransaction.MWN_MusicalWorkNotification.SocietyWorkIdentifier;
             // AddToDictionary is given a label, which suggests it handles repeated keys itself
             // rather than the Dictionary add throwing.
             foreach (var mdt in mdts)
-                controllerInstance.AddToDictionary(Territories, mdt.InterestTerritoryTISNumber, mdt.InterestTerritoryTISAbbreviatedName, "Territories");
+                Controller.Instance.AddToDictionary(Territories, mdt.InterestTerritoryTISNumber, mdt.InterestTerritoryTISAbbreviatedName, "Territories");
             // Only the distribution status that is the same as this row's mds (by Equals) adds its
             // interested parties as authors.
-            foreach (var gds in mwnTransaction.MusicalWorkDistributionStati)
-                if (gds.MDS_MusicalWorkDistributionStatus.Equals(mds))
-                    foreach (var iplist in gds.MusicalWorkInterestedParties)
-                        if (CisacCodes.Instance.GetInformationByCode("Writer designation", iplist.MIP_MusicalWorkInterestedParty.IPRole, new DevFsFunctions.Logging.Log()) != null)
-                            if (!iplist.MIP_MusicalWorkInterestedParty.IPRole.Equals("PA"))
+            foreach (var distributionStatus in mwnTransaction.MusicalWorkDistributionStati)
+                if (distributionStatus.MDS_MusicalWorkDistributionStatus.Equals(mds))
+                    foreach (var interestedParty in distributionStatus.MusicalWorkInterestedParties)
+                        if (CisacCodes.Instance.GetInformationByCode("Writer designation", interestedParty.MIP_MusicalWorkInterestedParty.IPRole, new DevFsFunctions.Logging.Log()) != null)
+                            if (!interestedParty.MIP_MusicalWorkInterestedParty.IPRole.Equals("PA"))
                             {
                                 // An author IP with no IPI record is left out.
-                                IPI_InterestedPartyInformation ipInfo = controllerInstance.GetIPIfromId(iplist.MIP_MusicalWorkInterestedParty.InterestedPartyNumber);
+                                IPI_InterestedPartyInformation ipInfo = Controller.Instance.GetIPIfromId(interestedParty.MIP_MusicalWorkInterestedParty.InterestedPartyNumber);
                                 if (ipInfo != null)
-                                    controllerInstance.AddToDictionary(Authors, ipInfo.InterestedPartyNumber, ipInfo.FullName, "Interested Party");
+                                    Controller.Instance.AddToDictionary(Authors, ipInfo.InterestedPartyNumber, ipInfo.FullName, "Interested Party");
                             }
 
         }

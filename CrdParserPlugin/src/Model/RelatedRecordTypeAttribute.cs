@@ -15,8 +15,8 @@ namespace CrdParserPlugin.Model
         {
             RecordTypes = new HashSet<PaymentRecordEnum>();
             String[] types = recordTypeList.Split(",".ToCharArray());
-            foreach(string _type in types)
-                switch (_type.Trim())
+            foreach(string type in types)
+                switch (type.Trim())
                 {
                     case "ICC":
                         RecordTypes.Add(PaymentRecordEnum.ICC);
@@ -42,7 +42,7 @@ namespace CrdParserPlugin.Model
                     default:
                         // Any code not matched above, including an empty entry from a trailing
                         // comma, throws an exception.
-                        throw new Exception("Unknown Payment Record Type [" + _type.Trim() + "] in RelatedRecordTypeAttribute constructor.");
+                        throw new Exception("Unknown Payment Record Type [" + type.Trim() + "] in RelatedRecordTypeAttribute constructor.");
                 }
         }
     }

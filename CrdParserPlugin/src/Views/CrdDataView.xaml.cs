@@ -72,42 +72,42 @@ namespace CrdParserPlugin.Views
             _cisacEDIParserResult = cisacEDIParserResults;
             SDNView_Object.Init(cisacEDIParserResults);
 
-            HashSet<IPI_InterestedPartyInformation> iPIs = new HashSet<IPI_InterestedPartyInformation>();
-            HashSet<ESI_ExploitationSourceInformation> eSIs = new HashSet<ESI_ExploitationSourceInformation>();
-            HashSet<Transaction_MWN> mWNs = new HashSet<Transaction_MWN>();
+            HashSet<IPI_InterestedPartyInformation> ipis = new HashSet<IPI_InterestedPartyInformation>();
+            HashSet<ESI_ExploitationSourceInformation> esis = new HashSet<ESI_ExploitationSourceInformation>();
+            HashSet<Transaction_MWN> mwns = new HashSet<Transaction_MWN>();
 
             foreach (var cisacEDIParserResult in cisacEDIParserResults)
             {
                 // Only the first SDN group of each file is read.
-                var sdnGroups = cisacEDIParserResult.Hierarchy?.Groups.Where(x => x.TransactionType.Equals("SDN")).FirstOrDefault();
+                var sdnGroup = cisacEDIParserResult.Hierarchy?.Groups.Where(x => x.TransactionType.Equals("SDN")).FirstOrDefault();
                 // Parties and sources are taken only when the SDN group holds exactly one
                 // transaction; zero or several are skipped.
-                if (sdnGroups != null) if (sdnGroups.Transactions.Count == 1)
+                if (sdnGroup != null) if (sdnGroup.Transactions.Count == 1)
                     {
-                        if (sdnGroups.Transactions[0] is Transaction_SDN transactionSDN)
+                        if (sdnGroup.Transactions[0] is Transaction_SDN transactionSDN)
                         {
                             // IPIs
-                            iPIs.UnionWith(transactionSDN.InterestedPartyInformations);
+                            ipis.UnionWith(transactionSDN.InterestedPartyInformations);
 
                             // ESIs
-                            eSIs.UnionWith(transactionSDN.ExploitationSourceInformations);
+                            esis.UnionWith(transactionSDN.ExploitationSourceInformations);
                         }
                     }
 
-                var mwnGroups = cisacEDIParserResult.Hierarchy?.Groups.Where(x => x.TransactionType.Equals("MWN")).FirstOrDefault();
-                if (mwnGroups != null)
+                var mwnGroup = cisacEDIParserResult.Hierarchy?.Groups.Where(x => x.TransactionType.Equals("MWN")).FirstOrDefault();
+                if (mwnGroup != null)
                 {
-                    foreach (var item in mwnGroups.Transactions)
+                    foreach (var item in mwnGroup.Transactions)
                     {
                         // Non-MWN transactions in an MWN group are ignored.
-                        if (item is Transaction_MWN mwnTransaction) mWNs.Add(mwnTransaction);
+                        if (item is Transaction_MWN mwnTransaction) mwns.Add(mwnTransaction);
                     }
                 }
             }
 
-            IPIView_Object.Init(iPIs);
-            ESIView_Object.Init(eSIs);
-            MWNView_Object.Init(mWNs);
+            IPIView_Object.Init(ipis);
+            ESIView_Object.Init(esis);
+            MWNView_Object.Init(mwns);
             AmountListView_Object.Init(cisacEDIParserResults);
 
             // Open first view

@@ -155,8 +155,7 @@ namespace CrdParserPlugin.Functions.ALV
             {
                 foreach(CisacLib.EDI.Hierarchy.TransactionBase transactionBase in mwnGroup.Transactions)
                 {
-                    Transaction_MWN transaction = (Transaction_MWN)transactionBase;
-                    yield return transaction;
+                    yield return (Transaction_MWN)transactionBase;
                 }
             }
         }
@@ -167,8 +166,7 @@ namespace CrdParserPlugin.Functions.ALV
             {
                 foreach(var transactionBase in ahpGroup.Transactions)
                 {
-                    Transaction_AHP transaction = (Transaction_AHP)transactionBase;
-                    yield return transaction;
+                    yield return (Transaction_AHP)transactionBase;
                 }
             }
         }
@@ -212,8 +210,7 @@ namespace CrdParserPlugin.Functions.ALV
             {
                 foreach(var sdnBase in sdnGroup.Transactions)
                 {
-                    Transaction_SDN transaction = (Transaction_SDN)sdnBase;
-                    return transaction;
+                    return (Transaction_SDN)sdnBase;
                 }
             }
             return null;
@@ -251,10 +248,9 @@ namespace CrdParserPlugin.Functions.ALV
             if(esi != null)
             {
                 target.Lizenznehmer = esi.ExploitationSourceName;
-                int tisInt;
                 // The territory code is looked up as a number. If it is not numeric or not found,
                 // Land stays unset.
-                if(int.TryParse(esi.ExploitationTerritoryCode, out tisInt))
+                if(int.TryParse(esi.ExploitationTerritoryCode, out int tisInt))
                 {
                     CisacLib.Model.TisItem tisItem = CisacLib.CisacCodes.Instance.TisCodes.GetItemByTisNumber(tisInt, new Log());
                     if(tisItem != null)

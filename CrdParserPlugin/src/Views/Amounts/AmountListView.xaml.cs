@@ -99,13 +99,6 @@ namespace CrdParserPlugin.Views.Amounts
 
             WrapPanel_Sums.Children.Clear();
 
-            var asm = AppDomain.CurrentDomain
-                .GetAssemblies()
-                .FirstOrDefault(x => x.GetName().Name.Equals("CrdParser"));
-
-            if (asm == null)
-                asm = AppDomain.CurrentDomain.Load("CrdParserPlugin");
-
             var documentation = PropertyXMLDocumentation.Create(Assembly.GetExecutingAssembly(), new Log());
 
             foreach (var prop in typeof(PaymentRecordDisplayItem).GetProperties())
@@ -183,56 +176,56 @@ namespace CrdParserPlugin.Views.Amounts
         /// </summary>
         internal void LoadFilter(CisacEDIRecordBase theArgument)
         {
-            FilterDisplayItem split = new();
-            FilterDisplayItem? split2 = null;
+            FilterDisplayItem filterItem = new();
+            FilterDisplayItem? territoryFilterItem = null;
 
             if (theArgument is ESI_ExploitationSourceInformation sourceRecord)
             {
                 // These attribute names must match the case labels in Filter. A name with no case
                 // is stored but filters nothing.
-                split.TextBlock_FilterAttribute.Text = "ExploitationSource";
-                split.TextBlock_FilterDisplayValue.Text = sourceRecord.ExploitationSourceName;
-                split.TextBlock_FilterFilterValue.Text = sourceRecord.ExploitationSourceIdentifier;
+                filterItem.TextBlock_FilterAttribute.Text = "ExploitationSource";
+                filterItem.TextBlock_FilterDisplayValue.Text = sourceRecord.ExploitationSourceName;
+                filterItem.TextBlock_FilterFilterValue.Text = sourceRecord.ExploitationSourceIdentifier;
 
-                split2 = new FilterDisplayItem();
-                split2.TextBlock_FilterAttribute.Text = "Territory";
-                split2.TextBlock_FilterDisplayValue.Text = sourceRecord.ExploitationTerritoryAbbreviatedName;
-                split2.TextBlock_FilterFilterValue.Text = sourceRecord.ExploitationTerritoryCode;
+                territoryFilterItem = new FilterDisplayItem();
+                territoryFilterItem.TextBlock_FilterAttribute.Text = "Territory";
+                territoryFilterItem.TextBlock_FilterDisplayValue.Text = sourceRecord.ExploitationTerritoryAbbreviatedName;
+                territoryFilterItem.TextBlock_FilterFilterValue.Text = sourceRecord.ExploitationTerritoryCode;
             }
-            else if (theArgument is IPI_InterestedPartyInformation parties)
+            else if (theArgument is IPI_InterestedPartyInformation party)
             {
                 // Records with money records filter by Beneficiary. Other parties filter by
                 // Authors, whose values are matched against the record's author keys.
-                if (Controller.Instance.HasMoneyRecords(parties.InterestedPartyNumber))
+                if (Controller.Instance.HasMoneyRecords(party.InterestedPartyNumber))
                 {
-                    split.TextBlock_FilterAttribute.Text = "Beneficiary";
-                    split.TextBlock_FilterDisplayValue.Text = parties.FullName;
+                    filterItem.TextBlock_FilterAttribute.Text = "Beneficiary";
+                    filterItem.TextBlock_FilterDisplayValue.Text = party.FullName;
                     // Leading zeros are stripped, so "000123" becomes "123". Filter compares this
                     // value directly with record.InterestedPartyNumber.
-                    split.TextBlock_FilterFilterValue.Text = parties.InterestedPartyNumber.TrimStart("0".ToCharArray());
+                    filterItem.TextBlock_FilterFilterValue.Text = party.InterestedPartyNumber.TrimStart("0".ToCharArray());
                 }
                 else
                 {
-                    split.TextBlock_FilterAttribute.Text = "Authors";
-                    split.TextBlock_FilterDisplayValue.Text = parties.FullName;
-                    split.TextBlock_FilterFilterValue.Text = parties.InterestedPartyNumber;
+                    filterItem.TextBlock_FilterAttribute.Text = "Authors";
+                    filterItem.TextBlock_FilterDisplayValue.Text = party.FullName;
+                    filterItem.TextBlock_FilterFilterValue.Text = party.InterestedPartyNumber;
                 }
             }
             else if (theArgument is MWN_MusicalWorkNotification work)
             {
-                split.TextBlock_FilterAttribute.Text = "WorkTitle";
-                split.TextBlock_FilterDisplayValue.Text = work.OriginalWorkTitle;
-                split.TextBlock_FilterFilterValue.Text = work.SocietyWorkIdentifier;
-                // If the record is of none of the three types, split stays empty and is still
+                filterItem.TextBlock_FilterAttribute.Text = "WorkTitle";
+                filterItem.TextBlock_FilterDisplayValue.Text = work.OriginalWorkTitle;
+                filterItem.TextBlock_FilterFilterValue.Text = work.SocietyWorkIdentifier;
+                // If the record is of none of the three types, filterItem stays empty and is still
                 // passed on. That adds a chip with empty attribute and value texts.
-                split.Tag = work.SocietyWorkIdentifier;
+                filterItem.Tag = work.SocietyWorkIdentifier;
             }
 
             // The old filters are cleared first so that the new ones replace them instead of
             // narrowing the existing set.
             ClearFilters();
-            CreatedFilterHandler(this, new EventArgs<FilterDisplayItem>(split));
-            if (split2 != null) CreatedFilterHandler(this, new EventArgs<FilterDisplayItem>(split2));
+            CreatedFilterHandler(this, new EventArgs<FilterDisplayItem>(filterItem));
+            if (territoryFilterItem != null) CreatedFilterHandler(this, new EventArgs<FilterDisplayItem>(territoryFilterItem));
         }
 
 
@@ -383,12 +376,12 @@ namespace CrdParserPlugin.Views.Amounts
 
                 if (item.PropertyInfo.GetCustomAttribute<IsSummableColumnAttribute>() != null)
                 {
-                    foreach (var column in WrapPanel_Sums.Children)
-                        if (((SumDisplayItem)column).AmountColumnItem.Equals(item))
+                    foreach (SumDisplayItem column in WrapPanel_Sums.Children)
+                        if (column.AmountColumnItem.Equals(item))
                             if (item.IsVisible)
-                                ((SumDisplayItem)column).Visibility = Visibility.Visible;
+                                column.Visibility = Visibility.Visible;
                             else
-                                ((SumDisplayItem)column).Visibility = Visibility.Hidden;
+                                column.Visibility = Visibility.Hidden;
                 }
             }
         }
@@ -629,21 +622,20 @@ namespace CrdParserPlugin.Views.Amounts
         /// </summary>
         private void GridViewColumnHeaderClickedHandler(object sender, RoutedEventArgs e)
         {
-            var originalSource = e.OriginalSource;
-            var view = originalSource as GridViewColumnHeader;
-            if (view != null)
+            var header = e.OriginalSource as GridViewColumnHeader;
+            if (header != null)
             {
                 var gridView = ListView_Main.View as GridView;
                 if (gridView != null)
                 {
-                    var column = (from x in gridView.Columns where x.Header.Equals(view) select x).FirstOrDefault();
+                    var column = (from x in gridView.Columns where x.Header.Equals(header) select x).FirstOrDefault();
                     if (column != null)
                     {
                         var amountColumn = (from x in _columns where x.Column.Equals(column) select x).FirstOrDefault();
                         if (amountColumn != null)
                         {
                             string sortBy = amountColumn.PropertyInfo.Name;
-                            ListSortDirection sortDirection = System.ComponentModel.ListSortDirection.Ascending;
+                            ListSortDirection sortDirection = ListSortDirection.Ascending;
 
                             // The first click sorts ascending. After that, the direction flips
                             // from the last sort, even when a different column is clicked.
@@ -655,13 +647,13 @@ namespace CrdParserPlugin.Views.Amounts
 
                             // The old adorner is removed through the clicked header's layer.
                             if (_sortAdorner != null)
-                                AdornerLayer.GetAdornerLayer(view).Remove(_sortAdorner);
+                                AdornerLayer.GetAdornerLayer(header).Remove(_sortAdorner);
 
                             // Cleared so that only the newly clicked column drives the order.
                             dataView!.SortDescriptions.Clear();
 
-                            _sortAdorner = new ListViewSortAdorner(view, sortDirection);
-                            AdornerLayer.GetAdornerLayer(view).Add(_sortAdorner);
+                            _sortAdorner = new ListViewSortAdorner(header, sortDirection);
+                            AdornerLayer.GetAdornerLayer(header).Add(_sortAdorner);
                             dataView.SortDescriptions.Add(new SortDescription(sortBy, sortDirection));
                         }
                     }
@@ -687,8 +679,7 @@ namespace CrdParserPlugin.Views.Amounts
         {
             if (args.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Move)
             {
-                var column = args.OldItems[0];
-                if (column is GridViewColumn moveColumn)
+                if (args.OldItems[0] is GridViewColumn moveColumn)
                 {
                     var item = (from x in _columns where x.Column.Equals(moveColumn) select x).FirstOrDefault();
                     if (item != null)
@@ -707,13 +698,13 @@ namespace CrdParserPlugin.Views.Amounts
                                 // in front of it.
                                 var insertAfterThisColumn = collection[args.NewStartingIndex - 1];
 
-                                var insertAfterthisItem = (from x in _columns where x.Column.Equals(insertAfterThisColumn) select x).FirstOrDefault();
-                                if (insertAfterthisItem != null)
+                                var insertAfterThisItem = (from x in _columns where x.Column.Equals(insertAfterThisColumn) select x).FirstOrDefault();
+                                if (insertAfterThisItem != null)
                                 {
                                     _columns.Remove(item);
                                     // IndexOf is taken after the Remove, so the shift caused by
                                     // the removal is already accounted for.
-                                    _columns.Insert(_columns.IndexOf(insertAfterthisItem) + 1, item);
+                                    _columns.Insert(_columns.IndexOf(insertAfterThisItem) + 1, item);
                                 }
                             }
                         }

@@ -261,8 +261,6 @@ namespace CrdParserPlugin.Views.Amounts
 
             FilterDisplayItem filterDisplayItem = new FilterDisplayItem();
 
-            KeyValuePair<string, string> selection;
-
             List<Border> list = WpfHelper.FindVisualChildren<Border>(Grid_FilterTypes);
             foreach(Border border in list)
                 if(border.Background.Equals(_activeBrush))
@@ -273,10 +271,8 @@ namespace CrdParserPlugin.Views.Amounts
                     break;
                 }
 
-            if (ListBox_ValueList.SelectedItem is KeyValuePair<string, string>)
+            if (ListBox_ValueList.SelectedItem is KeyValuePair<string, string> selection)
             {
-                selection = (KeyValuePair<string, string>)ListBox_ValueList.SelectedItem;
-                
                 filterDisplayItem.TextBlock_FilterFilterValue.Text = selection.Key;
                 filterDisplayItem.TextBlock_FilterDisplayValue.Text = selection.Value;
 
@@ -296,8 +292,6 @@ namespace CrdParserPlugin.Views.Amounts
         {
             if (_filterValueCache.TryGetValue(type, out Dictionary<string, string> values))
                 Controller.Instance.AddToDictionary(values, filterValue, displayValue, type);
-
-            return;
         }
 
         private void Grid_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

@@ -19,19 +19,19 @@ namespace CrdParserPlugin.Views.Amounts
 
         public void Init(IEnumerable<FilterDisplayItem> filterDisplayItems)
         {
-            int af = 0;
-            string wt = string.Empty;
-            foreach (FilterDisplayItem fdi in filterDisplayItems)
-                if (fdi.TextBlock_FilterAttribute.Text.Equals("WorkTitle"))
+            int workTitleFilterCount = 0;
+            string societyWorkIdentifier = string.Empty;
+            foreach (FilterDisplayItem filterDisplayItem in filterDisplayItems)
+                if (filterDisplayItem.TextBlock_FilterAttribute.Text.Equals("WorkTitle"))
                 {
-                    ++af;
-                    wt = fdi.TextBlock_FilterFilterValue.Text;
+                    ++workTitleFilterCount;
+                    societyWorkIdentifier = filterDisplayItem.TextBlock_FilterFilterValue.Text;
                 }
 
             // Shares are shown only when exactly one WorkTitle filter is set. With none or
             // several, the list is collapsed and nothing is loaded. If several exist, the title of
             // the last one is kept.
-            if (af != 1)
+            if (workTitleFilterCount != 1)
             {
                 ListView_Shares.Visibility = Visibility.Collapsed;
                 return;
@@ -40,15 +40,15 @@ namespace CrdParserPlugin.Views.Amounts
                 ListView_Shares.Visibility = Visibility.Visible;
 
             List<ShareItem> listShareItem = new List<ShareItem>();
-            foreach (KeyValuePair<Transaction_MWN, Transaction_SDN> kv in Controller.Instance.GetWorkTransactions(wt))
+            foreach (KeyValuePair<Transaction_MWN, Transaction_SDN> workTransaction in Controller.Instance.GetWorkTransactions(societyWorkIdentifier))
             {
-                foreach (MusicalWorkDistributionStatus mwds in kv.Key.MusicalWorkDistributionStati)
+                foreach (MusicalWorkDistributionStatus distributionStatus in workTransaction.Key.MusicalWorkDistributionStati)
                 {
-                    foreach (MusicalWorkInterestedParty mip in mwds.MusicalWorkInterestedParties)
+                    foreach (MusicalWorkInterestedParty mip in distributionStatus.MusicalWorkInterestedParties)
                     {
                         string ipRole = mip.MIP_MusicalWorkInterestedParty.IPRole;
                         string ipNumber = mip.MIP_MusicalWorkInterestedParty.InterestedPartyNumber;
-                        string typeOfRight = Controller.Instance.TypeOfRight(mwds.MusicalWorkDistributionStatusRights, kv.Value);
+                        string typeOfRight = Controller.Instance.TypeOfRight(distributionStatus.MusicalWorkDistributionStatusRights, workTransaction.Value);
                         string ipName = Controller.Instance.GetIPIfromId(ipNumber)?.FullName;
 
 
@@ -56,9 +56,9 @@ namespace CrdParserPlugin.Views.Amounts
                         // Rows are keyed on party number plus role, so the same party in two roles
                         // gets two rows. The loop finds at most one match, because a new row is
                         // added only when none exists.
-                        foreach (ShareItem ash in listShareItem)
-                            if (ash.IpNumber.Equals(ipNumber) && ash.Role.Equals(ipRole))
-                                actualShareItem = ash;
+                        foreach (ShareItem shareItem in listShareItem)
+                            if (shareItem.IpNumber.Equals(ipNumber) && shareItem.Role.Equals(ipRole))
+                                actualShareItem = shareItem;
 
                         if (actualShareItem == null)
                         {
@@ -79,13 +79,13 @@ namespace CrdParserPlugin.Views.Amounts
                             // The later share always overwrites the earlier one. A warning is
                             // logged only when a non-empty earlier value differs.
                             if (!String.IsNullOrEmpty(actualShareItem.Performance) && !actualShareItem.Performance.Equals(share))
-                                Controller.Instance.Log.Add("ShareDisplay.Init: Performance share for work [" + kv.Key.MWN_MusicalWorkNotification.OriginalWorkTitle + "] of ip [" + ipName + "/" + ipRole + "] has two different values: [" + actualShareItem.Performance + "] and [" + share + "].", EnumLogLevel.Warning, LogMsgType.DataError);
+                                Controller.Instance.Log.Add("ShareDisplay.Init: Performance share for work [" + workTransaction.Key.MWN_MusicalWorkNotification.OriginalWorkTitle + "] of ip [" + ipName + "/" + ipRole + "] has two different values: [" + actualShareItem.Performance + "] and [" + share + "].", EnumLogLevel.Warning, LogMsgType.DataError);
                             actualShareItem.Performance = share;
                         }
                         else if (typeOfRight?.Equals("MEC") ?? false)
                         {
                             if (!String.IsNullOrEmpty(actualShareItem.Mechanicals) && !actualShareItem.Mechanicals.Equals(share))
-                                Controller.Instance.Log.Add("ShareDisplay.Init: Mechanicals share for work [" + kv.Key.MWN_MusicalWorkNotification.OriginalWorkTitle + "] of ip [" + ipName + "/" + ipRole + "] has two different values: [" + actualShareItem.Mechanicals + "] and [" + share + "].", EnumLogLevel.Warning, LogMsgType.DataError);
+                                Controller.Instance.Log.Add("ShareDisplay.Init: Mechanicals share for work [" + workTransaction.Key.MWN_MusicalWorkNotification.OriginalWorkTitle + "] of ip [" + ipName + "/" + ipRole + "] has two different values: [" + actualShareItem.Mechanicals + "] and [" + share + "].", EnumLogLevel.Warning, LogMsgType.DataError);
                             actualShareItem.Mechanicals = share;
                         }
                         else

@@ -26,7 +26,7 @@ namespace CrdParserPlugin.Views.Amounts
 
             // The property must carry IsSummableColumnAttribute, or customAttribute is null and
             // the next line throws.
-            var customAttribute = ((IsSummableColumnAttribute)_amountColumnItem.PropertyInfo.GetCustomAttribute(typeof(IsSummableColumnAttribute)));
+            var customAttribute = _amountColumnItem.PropertyInfo.GetCustomAttribute<IsSummableColumnAttribute>();
             _isCurrency = customAttribute.IsCurrency;
 
             var emphasizedAttribute = _amountColumnItem.PropertyInfo.GetCustomAttribute<EmphasizedColumnAttribute>();

@@ -27,9 +27,9 @@ namespace CrdParserPlugin.Views.Details
             StackPanel_MWNRecords.Children.Clear();
             foreach (var r in transaction.Records)
             {
-                var rv = new RecordView();
-                rv.Init(r, null, documentation);
-                StackPanel_MWNRecords.Children.Add(rv);
+                var recordView = new RecordView();
+                recordView.Init(r, null, documentation);
+                StackPanel_MWNRecords.Children.Add(recordView);
             }
         }
     }

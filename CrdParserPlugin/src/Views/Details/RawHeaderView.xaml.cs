@@ -39,13 +39,13 @@ namespace CrdParserPlugin.Views.Details
             StackPanel_Groups.Children.Clear();
             foreach (var g in cisacEDIParserResult.Hierarchy.Groups)
             {
-                var rg = new GroupView();
+                var groupView = new GroupView();
                 // A group selection bubbles out through this view's GroupSelected event.
-                rg.GroupSelected += GroupSelectedHandler;
-                rg.Init(g, null, documentation);
+                groupView.GroupSelected += GroupSelectedHandler;
+                groupView.Init(g, null, documentation);
                 // This adds 10 px above and below each group.
-                rg.Margin = new Thickness(0, 10, 0, 10);
-                StackPanel_Groups.Children.Add(rg);
+                groupView.Margin = new Thickness(0, 10, 0, 10);
+                StackPanel_Groups.Children.Add(groupView);
             }
         }
 

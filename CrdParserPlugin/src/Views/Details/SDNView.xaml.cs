@@ -27,9 +27,9 @@ namespace CrdParserPlugin.Views.Details
             StackPanel_SDNRecords.Children.Clear();
             foreach (var r in transaction.Records)
             {
-                var rv = new RecordView();
-                rv.Init(r, null, documentation);
-                StackPanel_SDNRecords.Children.Add(rv);
+                var recordView = new RecordView();
+                recordView.Init(r, null, documentation);
+                StackPanel_SDNRecords.Children.Add(recordView);
             }
         }
     }

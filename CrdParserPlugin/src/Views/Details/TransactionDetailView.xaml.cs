@@ -32,9 +32,9 @@ namespace CrdParserPlugin.Views.Details
             StackPanel_Records.Children.Clear();
             foreach (var r in transaction.Records)
             {
-                var rv = new RecordView();
-                rv.Init(r, null, documentation);
-                StackPanel_Records.Children.Add(rv);
+                var recordView = new RecordView();
+                recordView.Init(r, null, documentation);
+                StackPanel_Records.Children.Add(recordView);
             }
         }
 
