@@ -324,10 +324,10 @@ namespace CrdParserPlugin.Functions.ALV
             var composers = string.Empty;
             // Composers are resolved through the controller rather than the file's IPI records.
             // Unresolved ids are skipped, and each name is followed by " / ".
-            foreach(var iwp in distribution.MusicalWorkInterestedParties)
-                if (iwp.MIP_MusicalWorkInterestedParty.IPRole.Equals("C") || iwp.MIP_MusicalWorkInterestedParty.IPRole.Equals("CA"))
+            foreach(var party in distribution.MusicalWorkInterestedParties)
+                if (party.MIP_MusicalWorkInterestedParty.IPRole.Equals("C") || party.MIP_MusicalWorkInterestedParty.IPRole.Equals("CA"))
                 {
-                    var ipiComp = Controller.Instance.GetIPIfromId(iwp.MIP_MusicalWorkInterestedParty.InterestedPartyNumber);
+                    var ipiComp = Controller.Instance.GetIPIfromId(party.MIP_MusicalWorkInterestedParty.InterestedPartyNumber);
                     if (ipiComp != null)
                         composers = composers + (ipiComp.IpFirstName + " " + ipiComp.IpName).Trim() + " / ";
                 }
